@@ -67,7 +67,7 @@ public class BatManager : MonoBehaviour {
     {
         
         hitBool = true;
-        
+        _instance.StartCoroutine(_instance.SethitBoolAferSomeTime());
         //disable destroyer as ball might have hit outside batwindow
         _instance.destroyerScript.EnableDestroyer = false;
         //ball is hit, lock bowler to left side
