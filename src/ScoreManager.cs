@@ -93,7 +93,7 @@ public class ScoreManager : MonoBehaviour {
         {
             _instance.scoreText.text = _instance.currentScore + " / " + _instance.wickets;
             // check whether target is reached or not
-            if (_instance.currentScore > _instance.targetScore)
+            if (_instance.currentScore >= _instance.targetScore)
             {
                 _instance.gameManager.StopGame();
                 _instance.dialogHeaderText.text = "Cheers !";
