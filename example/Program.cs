@@ -98,6 +98,7 @@ public static class Program
         StringBuilder screen = new StringBuilder("----\n");
         screen.AppendLine("shown: " + string.Join(" ", shown.Where(go => go.activeInHierarchy).Select(go => go.name)));
         foreach (Text text in Find<Text>()) screen.AppendLine(text.gameObject.name + ": " + text.text.Replace("\n", " | "));
+        if (Find<Toggle>().Any()) screen.AppendLine("toggles on: " + string.Join(" ", Find<Toggle>().Where(t => t.isOn).Select(t => t.gameObject.name)));
         GameManager game = Find<GameManager>().FirstOrDefault();
         if (game != null)
         {
@@ -106,6 +107,7 @@ public static class Program
             ScoreManager score = game.GetComponent<ScoreManager>();
             if (score.visualAnimator.GetBool("smashBool")) screen.AppendLine("smash: " + score.smashImageContainer.sprite.name + " " + score.smashScoreContainer.sprite.name);
             screen.AppendLine("ads shown: " + game.GetComponent<AdManager>().interstitialsShown);
+            if (game.bowlingManager.targetGO.activeInHierarchy) screen.AppendLine("marker: " + game.bowlingManager.targetGO.transform.position);
         }
         foreach (GameObject ball in Engine.Objects.Where(go => go.CompareTag("Ball"))) screen.AppendLine("ball: " + ball.transform.position);
         foreach (AudioSource source in Engine.Objects.SelectMany(go => go.GetComponents<Component>()).OfType<AudioSource>())
