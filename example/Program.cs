@@ -20,7 +20,6 @@ public static class Program
 
     public static void Main()
     {
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         Start();
         Console.Write(Screen());
         string line;

@@ -99,7 +99,6 @@ public class BallScript : MonoBehaviour {
             {
                 ScoreManager.SetCurrentScore(RunEnum.Triple);
             }
-            getHited = false;
             Destroy(gameObject);
         }
     }
