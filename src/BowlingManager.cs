@@ -288,7 +288,7 @@ public class BowlingManager : MonoBehaviour
                 // Each length pairs a z band with a bounciness on the shared ball material: fuller
                 // balls have lower bounce (0.6), good length 0.8, and short 1.0.
                 launchVector.z = Random.Range(-28f, -26f);
-                ballMaterial.bounciness = 0.6f;
+                ballMaterial.bounciness = fullLengthBounceFactor;
                 // x comes from a PitchBoundary range chosen by side and handedness; the side value
                 // is the one stored by SetBowlerToLeft or SetBowlerToRight.
                 if (bowlingSide.Equals(BowlingSide.Right))
@@ -316,7 +316,7 @@ public class BowlingManager : MonoBehaviour
                 break;
             case BowlingLength.GoodLength:
                 launchVector.z = Random.Range(-25f, -22f);
-                ballMaterial.bounciness = 0.8f;
+                ballMaterial.bounciness = goodLengthBounceFactor;
                 if (bowlingSide.Equals(BowlingSide.Right))
                 {
                     if (battingStyle.Equals(BattingStyle.RightHanded))
@@ -342,7 +342,7 @@ public class BowlingManager : MonoBehaviour
                 break;
             case BowlingLength.ShortLength:
                 launchVector.z = Random.Range(-21f, -19f);
-                ballMaterial.bounciness = 1.0f;
+                ballMaterial.bounciness = shortLengthBounceFactor;
                 if (bowlingSide.Equals(BowlingSide.Right))
                 {
                     if (battingStyle.Equals(BattingStyle.RightHanded))
@@ -368,7 +368,7 @@ public class BowlingManager : MonoBehaviour
                 break;
             case BowlingLength.Yorker:
                 launchVector.z = Random.Range(-33f, -31f);
-                ballMaterial.bounciness = 0.6f;
+                ballMaterial.bounciness = yorkerLengthBounceFactor;
                 if (bowlingSide.Equals(BowlingSide.Right))
                 {
                     if (battingStyle.Equals(BattingStyle.RightHanded))
