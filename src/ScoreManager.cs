@@ -228,7 +228,7 @@ public class ScoreManager : MonoBehaviour {
         }
         targetScore = (int)((reqRunPerOver* maxOverBowled*6)/6); // (required run per over*total over it will be)
         dialogHeaderText.text = "Note";
-        dialogText.text = "Need " + (int)targetScore +" run in "+(int)maxOverBowled+ " over, to win the match.";
+        dialogText.text = "Need " + targetScore +" run in "+(int)maxOverBowled+ " over, to win the match.";
         dialogPanel.SetActive(true);
         NextBowler();
         gameOn = true;

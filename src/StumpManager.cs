@@ -32,7 +32,7 @@ public class StumpManager : MonoBehaviour {
         {
             DestroyObject(_stumpGO);
         }
-        _stumpGO = Object.Instantiate(stumpPrefab) as GameObject;
+        _stumpGO = Object.Instantiate(stumpPrefab);
         _stumpGO.transform.SetParent(stumpParent);
         _stumpGO.transform.localPosition = Vector3.zero;
     }

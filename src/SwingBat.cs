@@ -117,7 +117,6 @@ public class SwingBat : MonoBehaviour
     void HitTheBall()
     {
         BatManager.HitBallFunction();
-        ForceMode myForceMode = ForceMode.Impulse;
         string shotTiming = string.Empty;
         if (_ballTransform != null)
         {
@@ -147,7 +146,7 @@ public class SwingBat : MonoBehaviour
         }
         gameManager.SetShotTiming(shotTiming);
         _ballTransform.GetComponent<BallScript>().ResetBounceness();
-        _ballTransform.GetComponent<Rigidbody>().AddForce(directedShot * _shotPower, myForceMode);
+        _ballTransform.GetComponent<Rigidbody>().AddForce(directedShot * _shotPower, ForceMode.Impulse);
         _ballTransform.GetComponent<Rigidbody>().drag = 0.2f;
         _ballTransform.GetComponent<BallScript>().GetHited = true;
         cameraScript.SetCameraToLookBall(_ballTransform);
