@@ -132,7 +132,7 @@ public class SwingBat : MonoBehaviour
             shotTiming = "Perfect Shot";
             batManager.SetShotIndicatorToPerfect();
         }
-        else if (ballMagnitude < 13.88f)
+        else if (ballMagnitude < 13.8f)
         {
             _shotPower = batManager.minShotPower;
             shotTiming = "Too Early";
