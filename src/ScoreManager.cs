@@ -169,17 +169,17 @@ public class ScoreManager : MonoBehaviour {
 
     private void CalculateReqRR()
     {
-        string tmp = string.Empty;
+        string reqRunRateText = string.Empty;
         reqRunRate = (targetScore - currentScore) * 6f / (((int)maxOverBowled * 6) - ballBowled);
         if (reqRunRate.ToString().Contains("."))
         {
-            tmp = reqRunRate.ToString().Substring(0, reqRunRate.ToString().IndexOf(".") + 2); //keep one digit after the decimal point
+            reqRunRateText = reqRunRate.ToString().Substring(0, reqRunRate.ToString().IndexOf(".") + 2); //keep one digit after the decimal point
         }
         else
         {
-            tmp = reqRunRate.ToString();
+            reqRunRateText = reqRunRate.ToString();
         }
-        targetText.text = "Target " + targetScore + " run"+ "\nReq.R " + tmp ;
+        targetText.text = "Target " + targetScore + " run"+ "\nReq.R " + reqRunRateText ;
     }
 
     public void ShowGameHUD()
