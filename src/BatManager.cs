@@ -70,7 +70,7 @@ public class BatManager : MonoBehaviour {
         _instance.StartCoroutine(_instance.SethitBoolAferSomeTime());
         //disable destroyer as ball might have hit outside batwindow
         _instance.destroyerScript.EnableDestroyer = false;
-        //ball is hit, lock bowler to left side
+        //ball is hit, unlock the bowler side
         BowlingManager.LockBowlerSideMethod(false);
         if (_instance.audioManager.SoundFXBool) {
             _instance.audioManager.PlaySFX(_instance.audioSource, SFXEnum.Hit);

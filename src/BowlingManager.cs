@@ -434,11 +434,11 @@ public class BowlingManager : MonoBehaviour
         isballPathDefined = false;
         instance.bowlerAnimator.SetBool("bowlBool", false);
     }
-    public static void LockBowlerSideMethod(bool _unlock)
+    public static void LockBowlerSideMethod(bool _lock)
     {
         // Passing true shows the lock object, as SetRandomBowlingLength does when a delivery is
         // set.
-        instance.bowlerSideLock.SetActive(_unlock);
+        instance.bowlerSideLock.SetActive(_lock);
     }
     public void SetPaceBowler()
     {
